@@ -41,9 +41,9 @@ public class HostTests
     [Fact]
     public void PartyGivesTheFourThresholds()
     {
-        string[] screens = Run("players 4", "level 3");
+        string[] screens = Run("players 4", "level 7");
 
-        Assert.StartsWith("Party: 4 players at level 3. Easy 300 xp, Medium 600 xp, Hard 900 xp, Deadly 1600 xp", screens.Last());
+        Assert.StartsWith("Party: 4 players at level 7. Easy 1400 xp, Medium 3000 xp, Hard 4400 xp, Deadly 6800 xp", screens.Last());
     }
 
     [Fact]

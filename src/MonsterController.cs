@@ -55,7 +55,8 @@ public class MonsterController : MonoBehaviour
 
     public void XP_Changed(string inXP) 
     {
-        xp = int.Parse(inXP);
+        // A cleared or non-numeric field counts as 0 xp.
+        int.TryParse(inXP, out xp);
         count_changed(countOld);
     }
     /// <summary>

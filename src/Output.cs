@@ -181,7 +181,8 @@ public class Output : MonoBehaviour
             temp.cr = m.cr;
             temp.note = m.noteStr;
             temp.countDD.value = m.count;
-            if(m.cr == 0.25)
+            // CR 0 is a slot whose dropdown was never touched, shown as its first entry.
+            if(m.cr == 0.25 || m.cr == 0)
             {
                 temp.crDD.value = 0;
             }

@@ -41,7 +41,7 @@ namespace Assets
             XmlSerializer xml = new XmlSerializer(typeof(List<MonsterDB>));
             // FileMode.Open throws if the file is absent, so the monster file must exist at
             // startup.
-            FileStream stream = new FileStream(fileName, FileMode.Open);
+            using FileStream stream = new FileStream(fileName, FileMode.Open);
             // DTD processing is turned off and no resolver is set, so the file cannot pull in
             // outside entities.
             XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
@@ -57,7 +57,7 @@ namespace Assets
                 return;
             }
             XmlSerializer xml = new XmlSerializer(typeof(Encounter));
-            FileStream stream = new FileStream(fileName, FileMode.Open);
+            using FileStream stream = new FileStream(fileName, FileMode.Open);
             XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
             // Replaces the shared encounter object entirely, and the loaded file decides how many
             // slots it holds.

@@ -74,7 +74,7 @@ public class MonsterController : MonoBehaviour
         // Example: count 3 at 50 xp after 2 at 50 adds 150 minus 100, so 50, to totalXP.
         Assets.Global.totalXP += (outXp - xpOld);
         Assets.Global.totalCount += (count - countOld);
-        Assets.Global.totatCR += (outCr - crOld);
+        Assets.Global.totalCR += (outCr - crOld);
         crOld = outCr;
         xpOld = outXp;
         countOld = count;

@@ -103,7 +103,7 @@ public class Output : MonoBehaviour
         EXp.text = string.Format("{0} xp",totalOutXP);
         Multi.text = multi.ToString();
         TotExp.text = string.Format("{0} xp", Assets.Global.totalXP);
-        CR.text = string.Format("{0}", Assets.Global.totatCR);
+        CR.text = string.Format("{0}", Assets.Global.totalCR);
     }
 
     public void CalcPlayers()

@@ -21,7 +21,7 @@ namespace Assets
         /// Totals are kept up to date by the per-slot differences in
         /// MonsterController.count_changed.
         /// </summary>
-        public static double totatCR = 0;
+        public static double totalCR = 0;
 
         public static List<MonsterDB> monList = new List<MonsterDB>();
         public static Encounter encounter = new Encounter();

@@ -81,12 +81,10 @@ public class Output : MonoBehaviour
                     {multi = 2;}
                 else
                 {
-                    temp = Assets.Global.totalCount; 
                     if(temp >=7 && temp <= 10)
                         {multi = 2.5f;}
                     else
                     {
-                        temp = Assets.Global.totalCount;
                         if(temp >= 11 && temp <=14)
                             {multi = 3;}
                         else
@@ -127,18 +125,17 @@ public class Output : MonoBehaviour
     /// </summary>
     public void CalcOutput()
     {
-        int temp = totalOutXP;
-        if(temp < pMed)
+        if(totalOutXP < pMed)
         {
             ER.text = "Easy";
             return;
         }
-        if(temp >= pMed && temp < pHard)
+        if(totalOutXP >= pMed && totalOutXP < pHard)
         {
             ER.text = "Medium";
             return;
         }
-        if(temp >= pHard && temp < pDeadly)
+        if(totalOutXP >= pHard && totalOutXP < pDeadly)
         {
             ER.text = "Hard";
             return;

@@ -145,19 +145,19 @@ public class Output : MonoBehaviour
 
     public void SaveEncounter()
     {
-        string tempStr = Application.dataPath + "/../" + fileName.text;
+        string filePath = Application.dataPath + "/../" + fileName.text;
         if(!string.IsNullOrEmpty(fileName.text))
         {
-            Assets.Global.save(Assets.Global.encounter, tempStr);
+            Assets.Global.save(Assets.Global.encounter, filePath);
         }
     }
 
     public void LoadEn()
     {
-        string tempStr = Application.dataPath + "/../" + fileName.text;
+        string filePath = Application.dataPath + "/../" + fileName.text;
         if(!string.IsNullOrEmpty(fileName.text))
         {
-            Assets.Global.loadEncounter(tempStr);
+            Assets.Global.loadEncounter(filePath);
         }
         // Dropdown values are zero-based while the saved counts and levels start at 1, hence the
         // minus one.
@@ -171,38 +171,38 @@ public class Output : MonoBehaviour
         foreach(MonsterDB m in Assets.Global.encounter.enList)
         {
             // Slots are found by the names "Monster1" through "Monster8", matching enList order.
-            MonsterController temp = GameObject.Find("Monster Info/Monster" + x.ToString()).GetComponent(typeof(MonsterController)) as MonsterController;
-            temp.hold = true;
-            temp.monName = m.nameStr;
-            temp.xp = m.xp;
-            temp.cr = m.cr;
-            temp.note = m.noteStr;
-            temp.countDD.value = m.count;
+            MonsterController slot = GameObject.Find("Monster Info/Monster" + x.ToString()).GetComponent(typeof(MonsterController)) as MonsterController;
+            slot.hold = true;
+            slot.monName = m.nameStr;
+            slot.xp = m.xp;
+            slot.cr = m.cr;
+            slot.note = m.noteStr;
+            slot.countDD.value = m.count;
             // CR 0 is a slot whose dropdown was never touched, shown as its first entry.
             if(m.cr == 0.25 || m.cr == 0)
             {
-                temp.crDD.value = 0;
+                slot.crDD.value = 0;
             }
             else if(m.cr == 0.5)
             {
-                temp.crDD.value = 1;
+                slot.crDD.value = 1;
             }
             else if(m.cr == 0.75)
             {
-                temp.crDD.value = 2;
+                slot.crDD.value = 2;
             }
             else
             {
                 // Inverse of the mapping in CR_Changed: CR 3 becomes dropdown value 5.
-                temp.crDD.value = (int)m.cr + 2;
+                slot.crDD.value = (int)m.cr + 2;
             }
-            temp.monNameIF.text = m.nameStr;
-            temp.xpIF.text = m.xp.ToString();
-            temp.noteIF.text = m.noteStr;
+            slot.monNameIF.text = m.nameStr;
+            slot.xpIF.text = m.xp.ToString();
+            slot.noteIF.text = m.noteStr;
             // hold is cleared before count_changed so that the final call writes the slot back and
             // updates the totals.
-            temp.hold = false;
-            temp.count_changed(m.count);
+            slot.hold = false;
+            slot.count_changed(m.count);
             x++;
         }
     }
